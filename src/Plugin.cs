@@ -76,9 +76,9 @@ namespace Plugin
 
                     string[] dot = file.Split(new char[] { '.' });
 
-                    // Everything before the first dot is kept, so "rules.v2.txt" becomes the
-                    // command "rules". Two files that share that first part give duplicate names.
-                    string not_ext = dot[0].Trim();
+                    // Only the ".txt" ending is dropped, so "rules.v2.txt" becomes the command
+                    // "rules.v2" and the handler's path finds that same file.
+                    string not_ext = string.Join(".", dot, 0, dot.Length - 1).Trim();
 
                     tmp.Add(not_ext);
                 }
@@ -110,8 +110,6 @@ namespace Plugin
                     {
                         Console.WriteLine("HelpCommands Warning: Command '" + help + "' already exists");
                         Log.Warn("HelpCommands Warning: Command '" + help + "' already exists");
-                        // Remove drops only the first match. A name that is listed twice keeps one
-                        // copy, and that copy is still added.
                         cmd.Remove(help);
                     }
                 }

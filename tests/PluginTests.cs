@@ -28,9 +28,9 @@ public class PluginTests
     [Fact]
     public void ShowsAHelpFileLineByLine()
     {
-        using var plugin = Start("rules.txt", "notes.md");
-        Commands.HandleCommand(new TSPlayer(), "/rules page 2");
-        Assert.Equal("rules.txt 1\nrules.txt 2\n", output.ToString());
+        using var plugin = Start("rules.txt", "notes.md", "faq.v2.txt", "faq.txt");
+        foreach (var typed in new[] { "/rules page 2", "/faq.v2", "/faq" }) Commands.HandleCommand(new TSPlayer(), typed);
+        Assert.Equal("rules.txt 1\nrules.txt 2\nfaq.v2.txt 1\nfaq.v2.txt 2\nfaq.txt 1\nfaq.txt 2\n", output.ToString());
         Assert.DoesNotContain(Commands.ChatCommands, c => c.Names.Contains("notes"));
     }
 
