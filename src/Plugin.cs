@@ -67,7 +67,7 @@ namespace Plugin
             {
                 cmd = Directory.GetFiles(path, "*.txt").ToList();
 
-                List<string> tmp = new List<string>();
+                List<string> names = new List<string>();
                 foreach (var item in cmd)
                 {
                     string[] slashes = item.Split(new char[] { '/', '\\' });
@@ -80,22 +80,22 @@ namespace Plugin
                     // "rules.v2" and the handler's path finds that same file.
                     string not_ext = string.Join(".", dot, 0, dot.Length - 1).Trim();
 
-                    tmp.Add(not_ext);
+                    names.Add(not_ext);
                 }
-                cmd = tmp;
+                cmd = names;
             }
             catch { }
 
 
             //Filters hard coded built in commands such as help etc.
-            List<string> cmds = new List<string>();
+            List<string> existing = new List<string>();
             foreach (var item in Commands.ChatCommands)
             {
                 foreach (var help in cmd)
                 {
                     if (item.Names.Contains(help))
                     {
-                        cmds.Add(help);
+                        existing.Add(help);
                     }
                 }
             }
@@ -104,7 +104,7 @@ namespace Plugin
             // cmd while looping over it in the same pass would make the foreach throw.
             foreach (var item in Commands.ChatCommands)
             {
-                foreach (var help in cmds)
+                foreach (var help in existing)
                 {
                     if (item.Names.Contains(help))
                     {
